@@ -135,6 +135,14 @@ namespace RemoteControlTool
                 if (_tcpClient != null)
                 {
                     ClientConnected = false;
+                    // The reader thread is aborted only when a client exists, so calling this
+                    // before any connection attempt leaves it running. It is aborted before the
+                    // socket is closed, so that it cannot reconnect in between.
+                    if (_serverThread != null)
+                    {
+                        _serverThread.Abort();
+                        _serverThread = null;
+                    }
                     // The stream is only closed when the socket is still connected, because
                     // GetStream throws on an unconnected client.
                     if (_tcpClient.Client.Connected)
@@ -145,13 +153,6 @@ namespace RemoteControlTool
                     }
                     _tcpClient.Close();
                     _tcpClient = null;
-                    // The reader thread is aborted only when a client exists, so calling this
-                    // before any connection attempt leaves it running.
-                    if (_serverThread != null)
-                    {
-                        _serverThread.Abort();
-                        _serverThread = null;
-                    }
                 }
             }
                 // ReSharper disable EmptyGeneralCatchClause

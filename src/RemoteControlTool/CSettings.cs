@@ -6,7 +6,6 @@ namespace RemoteControlTool
     using System.Globalization;
     
     using PostSharp.Aspects;
-    using PostSharp.Extensibility;
 
     /// <summary>
     /// Holds the tool's settings as public fields. The DigiControl file only supplies a language
