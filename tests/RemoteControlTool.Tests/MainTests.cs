@@ -1,0 +1,225 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace RemoteControlTool.Tests
+{
+    /// <summary>
+    /// A loopback listener in the device's place.
+    /// </summary>
+    internal sealed class Device : IDisposable
+    {
+        private readonly TcpListener _listener;
+        private TcpClient _client;
+
+        public Device(int port = 0)
+        {
+            _listener = new TcpListener(IPAddress.Loopback, port);
+            _listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+            _listener.Start();
+        }
+
+        public int Port
+        {
+            get { return ((IPEndPoint)_listener.LocalEndpoint).Port; }
+        }
+
+        public void Accept()
+        {
+            var accepted = _listener.AcceptTcpClientAsync();
+            Assert.True(accepted.Wait(TimeSpan.FromSeconds(10)), "no connection");
+            _client = accepted.Result;
+            _client.ReceiveTimeout = 10000;
+        }
+
+        /// <summary>
+        /// What arrives up to and with the next CR LF; empty when the program closed the connection.
+        /// </summary>
+        public string ReadLine()
+        {
+            StringBuilder line = new StringBuilder();
+            int next;
+            while (!line.ToString().EndsWith("\r\n") && (next = _client.GetStream().ReadByte()) >= 0)
+            {
+                line.Append((char)next);
+            }
+            return line.ToString();
+        }
+
+        public void Write(string text)
+        {
+            byte[] bytes = Encoding.ASCII.GetBytes(text);
+            _client.GetStream().Write(bytes, 0, bytes.Length);
+        }
+
+        public void Dispose()
+        {
+            if (_client != null)
+            {
+                _client.Close();
+            }
+            _listener.Stop();
+        }
+    }
+
+    /// <summary>
+    /// Runs the real main window on a GUI thread of its own, as Program.Main does, with a loopback
+    /// device as the remote end.
+    /// </summary>
+    public class MainTests : IDisposable
+    {
+        private readonly SettingsFiles _files = new SettingsFiles();
+        private readonly Device _device = new Device();
+        private readonly Thread _guiThread;
+        private Main _window;
+
+        public MainTests()
+        {
+            Program.ProgramSettings = new CSettings();
+            Program.ProgramSettings.LoadSettings();
+            Program.ProgramSettings.RemoteNetworkAddress = IPAddress.Loopback;
+            Program.ProgramSettings.Port = _device.Port;
+            Program.ProgramSettings.ShowTerminal = true;
+            Program.Culture = new CultureInfo("en");
+
+            ManualResetEvent loaded = new ManualResetEvent(false);
+            _guiThread = new Thread(() =>
+            {
+                _window = new Main();
+                _window.Load += delegate { loaded.Set(); };
+                Application.Run(_window);
+            });
+            _guiThread.SetApartmentState(ApartmentState.STA);
+            _guiThread.Start();
+            Assert.True(loaded.WaitOne(TimeSpan.FromSeconds(10)), "the window did not open");
+            _device.Accept();
+            WaitForConnectionState("Connected");
+        }
+
+        public void Dispose()
+        {
+            if (!_window.IsDisposed)
+            {
+                _window.Invoke(new Action(_window.Close));
+            }
+            _guiThread.Join(TimeSpan.FromSeconds(10));
+            _device.Dispose();
+            _files.Dispose();
+        }
+
+        private T OnGuiThread<T>(Func<T> read)
+        {
+            return (T)_window.Invoke(read);
+        }
+
+        private static T Field<T>(Form form, string name)
+        {
+            return (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+        }
+
+        private string TextOf(string control)
+        {
+            return OnGuiThread(() => Field<Control>(_window, control).Text);
+        }
+
+        private void WaitForConnectionState(string text)
+        {
+            Wait.Until(() => TextOf("labConnectionState") == text);
+        }
+
+        private void PressKey(Keys key)
+        {
+            OnGuiThread(() => typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(_window, new object[] { new KeyEventArgs(key) }));
+        }
+
+        [Fact]
+        public void FunctionKeysSendThePredefinedCommandsWithParameterAndSuffixAndSelectTheParameter()
+        {
+            TextBox parameter1 = Field<TextBox>(_window, "txtParameter1");
+            OnGuiThread(() => parameter1.Text = "Erika Mustermann");
+
+            PressKey(Keys.F7);
+            Assert.Equal("SU Erika Mustermann\r\n", _device.ReadLine());
+            Assert.Equal("Erika Mustermann".Length, OnGuiThread(() => parameter1.SelectionLength));
+
+            PressKey(Keys.F8);
+            Assert.Equal("SO 0 INFO?\r\n", _device.ReadLine());
+        }
+
+        [Fact]
+        public void ATypedCommandIsSentAndTheReplyFromTheReaderThreadShowsInTheTerminal()
+        {
+            OnGuiThread(() => { Field<Button>(_window, "cmdSendCommand").PerformClick(); return 0; });
+            Assert.Equal("GM\r\n", _device.ReadLine());
+
+            _device.Write("GM 42\r\n");
+
+            Wait.Until(() => TextOf("txtTerminal").Contains("< GM 42"));
+            Assert.Contains("> GM", TextOf("txtTerminal"));
+        }
+
+        [Fact]
+        public void TheWindowShowsALostDeviceAndReconnectsWhenItComesBack()
+        {
+            int port = _device.Port;
+            _device.Dispose();
+            WaitForConnectionState("Not connected");
+
+            using (Device device = new Device(port))
+            {
+                device.Accept();
+                WaitForConnectionState("Connected");
+            }
+        }
+
+        [Fact]
+        public void OkInTheSettingsAppliesTheLanguageAndRestartsTheConnectionOnTheNewPort()
+        {
+            using (Device moved = new Device())
+            {
+                _window.BeginInvoke(new Action(() => Field<Button>(_window, "cmdSettings").PerformClick()));
+                Settings settings = null;
+                Wait.Until(() => (settings = OnGuiThread(() => Application.OpenForms.OfType<Settings>().FirstOrDefault())) != null);
+                OnGuiThread(() =>
+                {
+                    Field<NumericUpDown>(settings, "numRemotePort").Value = moved.Port;
+                    Field<ComboBox>(settings, "cboLanguage").Text = "Deutsch";
+                    Field<Button>(settings, "cmdOk").PerformClick();
+                    return 0;
+                });
+
+                moved.Accept();
+                WaitForConnectionState("Verbunden");
+                Assert.Equal("Voreinstellungen", TextOf("cmdSettings"));
+                Assert.Equal("", _device.ReadLine());
+            }
+        }
+
+        [Fact]
+        public void ClosingWritesTheCommandAndParametersBackAndEndsTheConnection()
+        {
+            OnGuiThread(() =>
+            {
+                Field<TextBox>(_window, "txtCommand").Text = "ST";
+                Field<TextBox>(_window, "txtParameter1").Text = "Erika";
+                Field<TextBox>(_window, "txtParameter2").Text = "42";
+                _window.Close();
+                return 0;
+            });
+            Assert.True(_guiThread.Join(TimeSpan.FromSeconds(10)), "the window did not close");
+
+            Assert.Equal("ST", Program.ProgramSettings.Command);
+            Assert.Equal("Erika", Program.ProgramSettings.PreDefParameter1);
+            Assert.Equal("42", Program.ProgramSettings.PreDefParameter2);
+            Assert.Equal("", _device.ReadLine());
+        }
+    }
+}
