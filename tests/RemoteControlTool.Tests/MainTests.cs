@@ -119,6 +119,11 @@ namespace RemoteControlTool.Tests
             return (T)_window.Invoke(read);
         }
 
+        private void OnGuiThread(Action action)
+        {
+            _window.Invoke(action);
+        }
+
         private static T Field<T>(Form form, string name)
         {
             return (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
@@ -144,7 +149,7 @@ namespace RemoteControlTool.Tests
         public void FunctionKeysSendThePredefinedCommandsWithParameterAndSuffixAndSelectTheParameter()
         {
             TextBox parameter1 = Field<TextBox>(_window, "txtParameter1");
-            OnGuiThread(() => parameter1.Text = "Erika Mustermann");
+            OnGuiThread(() => { parameter1.Text = "Erika Mustermann"; });
 
             PressKey(Keys.F7);
             Assert.Equal("SU Erika Mustermann\r\n", _device.ReadLine());
@@ -157,13 +162,16 @@ namespace RemoteControlTool.Tests
         [Fact]
         public void ATypedCommandIsSentAndTheReplyFromTheReaderThreadShowsInTheTerminal()
         {
-            OnGuiThread(() => { Field<Button>(_window, "cmdSendCommand").PerformClick(); return 0; });
+            OnGuiThread(() => Field<Button>(_window, "cmdSendCommand").PerformClick());
             Assert.Equal("GM\r\n", _device.ReadLine());
+            int changedOnThread = 0;
+            OnGuiThread(() => { Field<TextBox>(_window, "txtTerminal").TextChanged += delegate { changedOnThread = Thread.CurrentThread.ManagedThreadId; }; });
 
             _device.Write("GM 42\r\n");
 
             Wait.Until(() => TextOf("txtTerminal").Contains("< GM 42"));
             Assert.Contains("> GM", TextOf("txtTerminal"));
+            Assert.Equal(_guiThread.ManagedThreadId, changedOnThread);
         }
 
         [Fact]
@@ -193,7 +201,6 @@ namespace RemoteControlTool.Tests
                     Field<NumericUpDown>(settings, "numRemotePort").Value = moved.Port;
                     Field<ComboBox>(settings, "cboLanguage").Text = "Deutsch";
                     Field<Button>(settings, "cmdOk").PerformClick();
-                    return 0;
                 });
 
                 moved.Accept();
@@ -212,7 +219,6 @@ namespace RemoteControlTool.Tests
                 Field<TextBox>(_window, "txtParameter1").Text = "Erika";
                 Field<TextBox>(_window, "txtParameter2").Text = "42";
                 _window.Close();
-                return 0;
             });
             Assert.True(_guiThread.Join(TimeSpan.FromSeconds(10)), "the window did not close");
 
