@@ -351,7 +351,7 @@ namespace RemoteControlTool
             if (ret > 0)
             {
                 // Text that is not a valid float sets Result to 0, not to Default.
-                float.TryParse(strValue, out Result);
+                float.TryParse(strValue, NumberStyles.Float | NumberStyles.AllowThousands, _nfi, out Result);
             }
 
             return Result;
@@ -370,7 +370,7 @@ namespace RemoteControlTool
             if (ret > 0)
             {
                 // Text that is not a valid double sets Result to 0, not to Default.
-                double.TryParse(strValue, out Result);
+                double.TryParse(strValue, NumberStyles.Float | NumberStyles.AllowThousands, _nfi, out Result);
             }
 
             return Result;
@@ -389,7 +389,7 @@ namespace RemoteControlTool
             if (ret > 0)
             {
                 // Text that is not a valid date sets Result to DateTime.MinValue, not to Default.
-                DateTime.TryParse(strValue, out Result);
+                DateTime.TryParseExact(strValue, "dd.MM.yyyy HH:mm:ss", CultureInfo.CurrentCulture, DateTimeStyles.None, out Result);
             }
 
             return Result;
@@ -409,7 +409,7 @@ namespace RemoteControlTool
             if (ret > 0)
             {
                 DateTime dt;
-                DateTime.TryParse(strValue, out dt);
+                DateTime.TryParseExact(strValue, "dd.MM.yyyy HH:mm:ss", CultureInfo.CurrentCulture, DateTimeStyles.None, out dt);
                 Result = dt;
             }
 

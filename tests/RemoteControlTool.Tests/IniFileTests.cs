@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using Xunit;
 
 namespace RemoteControlTool.Tests
@@ -34,6 +36,28 @@ namespace RemoteControlTool.Tests
             Assert.Equal(7, _ini.ReadValueEx(7, "SETTINGS", "Missing"));
             Assert.Equal("Vorgabe", _ini.ReadValueEx("Vorgabe", "SETTINGS", "Missing"));
             Assert.Null(_ini.ReadValueEx("", "SETTINGS", "Missing"));
+
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            DateTime date = new DateTime(2026, 12, 14, 8, 30, 0);
+            try
+            {
+                foreach (string name in new[] { "", "de-DE" })
+                {
+                    Thread.CurrentThread.CurrentCulture = new CultureInfo(name);
+                    _ini.WriteValueEx("SETTINGS", "Double", 1.5, false);
+                    _ini.WriteValueEx("SETTINGS", "Float", 0.25f, false);
+                    _ini.WriteValueEx("SETTINGS", "Date", date, false);
+
+                    Assert.Equal(1.5, _ini.ReadValueEx(0.0, "SETTINGS", "Double"));
+                    Assert.Equal(0.25f, _ini.ReadValueEx(0f, "SETTINGS", "Float"));
+                    Assert.Equal(date, _ini.ReadValueEx(DateTime.Now, "SETTINGS", "Date"));
+                    Assert.Equal(date, _ini.ReadValueEx((DateTime?)null, "SETTINGS", "Date"));
+                }
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]
