@@ -238,7 +238,7 @@ namespace RemoteControlTool
             int ret;
             string strValue;
             // An empty default is passed so the returned count shows whether Windows found text.
-            ret = ReadValue(strSection + _SectionNameAttribute, strKey, "", out strValue);
+            ret = ReadValue(strSection, strKey, "", out strValue);
 
             // Sind von Windows mehr als 0 Zeichen zurückgegeben worden ?
             if (ret > 0)
@@ -269,7 +269,7 @@ namespace RemoteControlTool
 
             // Decryption runs on the result of the plain read, so the file holds the encrypted
             // form.
-            Result = ReadValueEx(Default, strSection + _SectionNameAttribute, strKey);
+            Result = ReadValueEx(Default, strSection, strKey);
 
             if (Crypt) //#function_cryptmethod
             {
@@ -304,7 +304,7 @@ namespace RemoteControlTool
             string strValue;
 
             Result = Default;
-            ret = ReadValue(strSection + _SectionNameAttribute, strKey, "", out strValue);
+            ret = ReadValue(strSection, strKey, "", out strValue);
 
             // Sind von Windows mehr als 0 Zeichen zurückgegeben worden ?
             if (ret > 0)
@@ -325,7 +325,7 @@ namespace RemoteControlTool
             string strValue;
 
             Result = Default;
-            ret = ReadValue(strSection + _SectionNameAttribute, strKey, "", out strValue);
+            ret = ReadValue(strSection, strKey, "", out strValue);
 
             // Sind von Windows mehr als 0 Zeichen zurückgegeben worden ?
             if (ret > 0)
@@ -345,7 +345,7 @@ namespace RemoteControlTool
             string strValue;
 
             Result = Default;
-            ret = ReadValue(strSection + _SectionNameAttribute, strKey, "", out strValue);
+            ret = ReadValue(strSection, strKey, "", out strValue);
 
             // Sind von Windows mehr als 0 Zeichen zurückgegeben worden ?
             if (ret > 0)
@@ -364,7 +364,7 @@ namespace RemoteControlTool
             string strValue;
 
             Result = Default;
-            ret = ReadValue(strSection + _SectionNameAttribute, strKey, "", out strValue);
+            ret = ReadValue(strSection, strKey, "", out strValue);
 
             // Sind von Windows mehr als 0 Zeichen zurückgegeben worden ?
             if (ret > 0)
@@ -383,13 +383,13 @@ namespace RemoteControlTool
             string strValue;
 
             Result = Default;
-            ret = ReadValue(strSection + _SectionNameAttribute, strKey, "", out strValue);
+            ret = ReadValue(strSection, strKey, "", out strValue);
 
             // Sind von Windows mehr als 0 Zeichen zurückgegeben worden ?
             if (ret > 0)
             {
                 // Text that is not a valid date sets Result to DateTime.MinValue, not to Default.
-                DateTime.TryParseExact(strValue, "dd.MM.yyyy HH:mm:ss", CultureInfo.CurrentCulture, DateTimeStyles.None, out Result);
+                DateTime.TryParseExact(strValue, "dd.MM.yyyy HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out Result);
             }
 
             return Result;
@@ -403,14 +403,15 @@ namespace RemoteControlTool
             string strValue;
 
             Result = Default;
-            ret = ReadValue(strSection + _SectionNameAttribute, strKey, "", out strValue);
+            ret = ReadValue(strSection, strKey, "", out strValue);
 
             // Sind von Windows mehr als 0 Zeichen zurückgegeben worden ?
             if (ret > 0)
             {
                 DateTime dt;
-                DateTime.TryParseExact(strValue, "dd.MM.yyyy HH:mm:ss", CultureInfo.CurrentCulture, DateTimeStyles.None, out dt);
-                Result = dt;
+                // Text that is not a valid date keeps Default.
+                if (DateTime.TryParseExact(strValue, "dd.MM.yyyy HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out dt))
+                    Result = dt;
             }
 
             return Result;
@@ -755,7 +756,7 @@ namespace RemoteControlTool
                     // Expects "name,size,bold,italic,underline", the order GetAsString writes,
                     // e.g. "Arial,9,True,False,False". Styles start from Regular, so each XOR only
                     // switches a flag on.
-                    Font fnt = new Font(val[0], Convert.ToSingle(val[1]), FontStyle.Regular);
+                    Font fnt = new Font(val[0], Convert.ToSingle(val[1], _nfi), FontStyle.Regular);
                     bool error;
 
 
@@ -806,7 +807,7 @@ namespace RemoteControlTool
                     _crpyt = new CryptRC2(_CryptString);
                 }
                 // After encryption Value is a string, so the switch below takes the String branch.
-                Value = _crpyt.Encrypt(Value.ToString());
+                Value = _crpyt.Encrypt(Convert.ToString(Value));
             }
 
             // A null Value gives TypeCode.Empty and ends in the default branch as "".
@@ -827,8 +828,8 @@ namespace RemoteControlTool
                     }
                 case TypeCode.DateTime:
                     {
-                        // Day first, separated by dots, with 24-hour time.
-                        return ((DateTime)Value).ToString("dd.MM.yyyy HH:mm:ss");
+                        // Day first, separated by dots, with 24-hour time, whatever the culture.
+                        return ((DateTime)Value).ToString("dd.MM.yyyy HH:mm:ss", CultureInfo.InvariantCulture);
                     }
                 case TypeCode.Single:
                     {
@@ -908,7 +909,7 @@ namespace RemoteControlTool
                             // The order must match the parse in SetValueToField: name, size, bold,
                             // italic, underline.
                             tmp.Append(fnt.Name + _ArraySeparator);
-                            tmp.Append(fnt.Size + _ArraySeparator);
+                            tmp.Append(fnt.Size.ToString(_nfi) + _ArraySeparator);
                             tmp.Append(fnt.Bold + _ArraySeparator);
                             tmp.Append(fnt.Italic + _ArraySeparator);
                             tmp.Append(fnt.Underline);

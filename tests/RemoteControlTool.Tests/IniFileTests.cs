@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Threading;
@@ -47,17 +48,31 @@ namespace RemoteControlTool.Tests
                     _ini.WriteValueEx("SETTINGS", "Double", 1.5, false);
                     _ini.WriteValueEx("SETTINGS", "Float", 0.25f, false);
                     _ini.WriteValueEx("SETTINGS", "Date", date, false);
+                    _ini.WriteValueEx("SETTINGS", "Font", new Font(FontFamily.GenericSansSerif, 10.5f), false);
 
                     Assert.Equal(1.5, _ini.ReadValueEx(0.0, "SETTINGS", "Double"));
                     Assert.Equal(0.25f, _ini.ReadValueEx(0f, "SETTINGS", "Float"));
                     Assert.Equal(date, _ini.ReadValueEx(DateTime.Now, "SETTINGS", "Date"));
                     Assert.Equal(date, _ini.ReadValueEx((DateTime?)null, "SETTINGS", "Date"));
+                    Assert.Equal("10.5", _ini.ReadValueEx("", "SETTINGS", "Font").Split(',')[1]);
                 }
+
+                // Written under one culture, read under another.
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("th-TH");
+                _ini.WriteValueEx("SETTINGS", "Date", date, false);
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                Assert.Equal(date, _ini.ReadValueEx(DateTime.Now, "SETTINGS", "Date"));
             }
             finally
             {
                 Thread.CurrentThread.CurrentCulture = culture;
             }
+
+            // The section attribute is added once, on writing and on reading alike.
+            _ini.SectionAttribute = "_2";
+            _ini.WriteValueEx("SETTINGS", "Port", 9101, false);
+            Assert.Equal(9101, _ini.ReadValueEx(0, "SETTINGS", "Port"));
+            Assert.Equal("9101", _ini.ReadValueEx("", "SETTINGS", "Port"));
         }
 
         [Fact]
@@ -70,6 +85,13 @@ namespace RemoteControlTool.Tests
             Assert.NotEqual("geheim", stored);
             Assert.Equal("geheim", _ini.ReadValueEx("", "SECURITY32", "Password", true));
             Assert.Null(_ini.ReadValueEx("", "SECURITY32", "Missing", true));
+
+            _ini.WriteValueEx("SECURITY32", "Password", null, true);
+            Assert.Equal("", _ini.ReadValueEx("", "SECURITY32", "Password", true));
+
+            _ini.SectionAttribute = "_2";
+            _ini.WriteValueEx("SECURITY32", "Password", "geheim", true);
+            Assert.Equal("geheim", _ini.ReadValueEx("", "SECURITY32", "Password", true));
         }
 
         [Fact]
