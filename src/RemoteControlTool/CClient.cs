@@ -67,11 +67,11 @@ namespace RemoteControlTool
             var buffer = new byte[4096];
             while (true)
             {
-                // Poll returning true means data is waiting or the peer closed, so that case is
-                // treated as disconnected and triggers a reconnect.
+                // Poll returning true means data is waiting or the peer closed; only with nothing
+                // waiting is that case treated as disconnected and triggers a reconnect.
                 if (_tcpClient != null 
                     && _tcpClient.Client != null 
-                    && !_tcpClient.Client.Poll(0, SelectMode.SelectRead))
+                    && !(_tcpClient.Client.Poll(0, SelectMode.SelectRead) && _tcpClient.Client.Available == 0))
                 {
                     var state = _tcpClient.Connected;
                     if (state == false)
@@ -113,6 +113,10 @@ namespace RemoteControlTool
                 {
                     try
                     {
+                        if (_tcpClient != null)
+                        {
+                            _tcpClient.Close();
+                        }
                         _tcpClient = new TcpClient();
                         _tcpClient.Connect(Program.ProgramSettings.RemoteNetworkAddress,
                                            Program.ProgramSettings.Port);

@@ -172,6 +172,19 @@ namespace RemoteControlTool.Tests
             Wait.Until(() => TextOf("txtTerminal").Contains("< GM 42"));
             Assert.Contains("> GM", TextOf("txtTerminal"));
             Assert.Equal(_guiThread.ManagedThreadId, changedOnThread);
+
+            // A reply that is already waiting when the last one has been handled is read on the
+            // same connection.
+            Field<CClient>(_window, "client").OnServerDataRecieved += (sender, e) =>
+            {
+                if (e.RecieveString == "GM 43\r\n")
+                {
+                    _device.Write("GM 44\r\n");
+                    Thread.Sleep(200);
+                }
+            };
+            _device.Write("GM 43\r\n");
+            Wait.Until(() => TextOf("txtTerminal").Contains("< GM 44"));
         }
 
         [Fact]
