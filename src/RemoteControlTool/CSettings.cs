@@ -165,7 +165,9 @@ namespace RemoteControlTool
             // here.
             Ini.WriteValue(CBTParameterBase.eParamSection.INTERNATIONAL.ToString(), CBTParameterBase.eParamKeys.Language.ToString(), Program.Culture.ToString());
 
-            Ini.WriteValue(CBTParameterBase.eParamSection.SETTINGS.ToString(), CBTParameterBase.eParamKeys.RemoteNetworkAddress.ToString(), RemoteNetworkAddress.ToString());
+            // A missing address (null) gives "" and deletes the key, so the next load takes the
+            // default again.
+            Ini.WriteValue(CBTParameterBase.eParamSection.SETTINGS.ToString(), CBTParameterBase.eParamKeys.RemoteNetworkAddress.ToString(), Convert.ToString(RemoteNetworkAddress));
 
             Ini.WriteValue(CBTParameterBase.eParamSection.SETTINGS.ToString(), CBTParameterBase.eParamKeys.Command.ToString(), Command);
             Ini.WriteValue(CBTParameterBase.eParamSection.SETTINGS.ToString(), CBTParameterBase.eParamKeys.PreDefCommand1.ToString(), PreDefCommand1);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace RemoteControlTool
@@ -117,7 +118,7 @@ namespace RemoteControlTool
             this.numRemotePort.Location = new System.Drawing.Point(179, 33);
             this.numRemotePort.Margin = new System.Windows.Forms.Padding(4, 4, 4, 4);
             this.numRemotePort.Maximum = new decimal(new int[] {
-            65536,
+            65535,
             0,
             0,
             0});
@@ -634,7 +635,8 @@ namespace RemoteControlTool
         private void SettingsToDialog()
         {
             numRemotePort.Value = (decimal)Program.ProgramSettings.Port;
-            ipAddress.Text = Program.ProgramSettings.RemoteNetworkAddress.ToString();
+            // A missing address (null) shows as 0.0.0.0.
+            ipAddress.Text = Convert.ToString(Program.ProgramSettings.RemoteNetworkAddress);
             // The suffix is shown as comma-separated decimal byte values, e.g. bytes {13, 10}
             // become "13,10". The box starts empty, so no comma goes before the first value, and
             // an empty suffix leaves it empty.
@@ -667,6 +669,14 @@ namespace RemoteControlTool
         /// </summary>
         private void cmdOk_Click(object sender, EventArgs e)
         {
+            // A suffix part that is no decimal number from 0 to 255 keeps the dialog open, with
+            // nothing taken over, and puts the cursor into the suffix box.
+            byte suffixByte;
+            if (!txtSuffixChars.Text.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries).All(part => Byte.TryParse(part, out suffixByte)))
+            {
+                txtSuffixChars.Focus();
+                return;
+            }
             // The result is set to OK before the settings are written, so the caller sees OK once
             // the form closes.
             DialogResult = DialogResult.OK;
@@ -681,7 +691,8 @@ namespace RemoteControlTool
             Program.ProgramSettings.RemoteNetworkAddress = System.Net.IPAddress.Parse(ipAddress.Text);
             // The reverse of the display format: "13,10" gives {13, 10}. Empty entries are
             // dropped, so "13,,10" also gives two bytes, and an empty box gives an empty suffix.
-            // Each part must be a decimal number from 0 to 255 for Byte.Parse.
+            // Each part must be a decimal number from 0 to 255 for Byte.Parse; cmdOk_Click checks
+            // that first.
             string[] parts = txtSuffixChars.Text.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
             // A new array replaces the old suffix, sized to the number of non-empty parts.
             Program.ProgramSettings.ControlSuffixSend = new byte[parts.Length];

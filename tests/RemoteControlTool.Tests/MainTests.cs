@@ -213,6 +213,14 @@ namespace RemoteControlTool.Tests
                 {
                     Field<NumericUpDown>(settings, "numRemotePort").Value = moved.Port;
                     Field<ComboBox>(settings, "cboLanguage").Text = "Deutsch";
+                    Field<TextBox>(settings, "txtSuffixChars").Text = "13,300";
+                    Field<Button>(settings, "cmdOk").PerformClick();
+                });
+                // A suffix byte above 255 keeps the dialog open and takes nothing over.
+                Assert.True(OnGuiThread(() => settings.Visible && Program.ProgramSettings.Port != moved.Port));
+                OnGuiThread(() =>
+                {
+                    Field<TextBox>(settings, "txtSuffixChars").Text = "13,10";
                     Field<Button>(settings, "cmdOk").PerformClick();
                 });
 
