@@ -607,8 +607,8 @@ namespace RemoteControlTool
             labLanguage.Text = Program.GetStringResource("ProgramLanguage");
             chkShowTerminal.Text = Program.GetStringResource("ShowTerminal");
             // Shows the version taken from the product version of the running application.
-            labVersion.Text = String.Format("{0}: V{1}", Program.GetStringResource("Version"), Application.ProductVersion.ToString());
-            labDate.Text = String.Format("{0}: {1}",Program.GetStringResource("BuildDate"),"06.06.2012");
+            labVersion.Text = String.Format("{0}: V{1}", Program.GetStringResource("Version"), Application.ProductVersion);
+            labDate.Text = String.Format("{0}: {1}",Program.GetStringResource("BuildDate"),Program.BUILD_DATE);
             grpConnection.Text = Program.GetStringResource("ConnectionSettings");
             labRemotePort.Text = Program.GetStringResource("RemoteTcpPort");
             labRemoteIpAddress.Text = Program.GetStringResource("RemoteTcpAddress");
@@ -634,7 +634,7 @@ namespace RemoteControlTool
         /// </summary>
         private void SettingsToDialog()
         {
-            numRemotePort.Value = (decimal)Program.ProgramSettings.Port;
+            numRemotePort.Value = Program.ProgramSettings.Port;
             // A missing address (null) shows as 0.0.0.0.
             ipAddress.Text = Convert.ToString(Program.ProgramSettings.RemoteNetworkAddress);
             // The suffix is shown as comma-separated decimal byte values, e.g. bytes {13, 10}
