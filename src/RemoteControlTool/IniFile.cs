@@ -62,7 +62,7 @@ namespace RemoteControlTool
         private string strCRLF_Ersatz = "%nl%";
 
         //#cctdoc SubSection Class Members
-        private CryptRC2 _crpyt;
+        private CryptRC2 _crypt;
 
         /// <summary>
         /// Name des Sektionszusatzes.
@@ -274,13 +274,13 @@ namespace RemoteControlTool
             if (Crypt) //#function_cryptmethod
             {
                 // nur wenn nötig Objekt-Referenz holen
-                if (_crpyt == null)
+                if (_crypt == null)
                 {
                     // CryptRC2 is created on first use and reused by every crypt path of this
                     // instance.
-                    _crpyt = new CryptRC2(_CryptString);
+                    _crypt = new CryptRC2(_CryptString);
                 }
-                Result = _crpyt.Decrypt(Result);
+                Result = _crypt.Decrypt(Result);
             }
             return Result;
         }
@@ -524,8 +524,8 @@ namespace RemoteControlTool
         /// </summary>
         /// <param name="Ziel">Ziel</param>
         /// <param name="fieldInfo">Feld</param>
-        /// <param name="CustAtrrib">Attribute</param>
-        private bool SetValueToField(object Ziel, FieldInfo fieldInfo, CBTParameterBase.ParamAttribSettingsField CustAtrrib)
+        /// <param name="CustAttrib">Attribute</param>
+        private bool SetValueToField(object Ziel, FieldInfo fieldInfo, CBTParameterBase.ParamAttribSettingsField CustAttrib)
         {
             // Converts the attribute's DefValue text into the field's type, chosen by the type's
             // short name, and assigns it to Ziel. Any exception, including an unsupported type,
@@ -535,20 +535,20 @@ namespace RemoteControlTool
             {
                 t = fieldInfo.FieldType;
 
-                // The decrypted text is stored back into CustAtrrib.DefValue before it is parsed.
-                if (CustAtrrib.IsCrypt)
+                // The decrypted text is stored back into CustAttrib.DefValue before it is parsed.
+                if (CustAttrib.IsCrypt)
                 {
                     // nur wenn nötig Objekt-Referenz holen
-                    if (_crpyt == null)
+                    if (_crypt == null)
                     {
-                        _crpyt = new CryptRC2(_CryptString);
+                        _crypt = new CryptRC2(_CryptString);
                     }
-                    CustAtrrib.DefValue = _crpyt.Decrypt(CustAtrrib.DefValue);
+                    CustAttrib.DefValue = _crypt.Decrypt(CustAttrib.DefValue);
                 }
 
                 if (t.Name == "String")
                 {
-                    fieldInfo.SetValue(Ziel, CustAtrrib.DefValue);
+                    fieldInfo.SetValue(Ziel, CustAttrib.DefValue);
                 }
 
                 else if (t.Name == "String[]")
@@ -557,19 +557,19 @@ namespace RemoteControlTool
                     // bool array such as "1,,2" therefore fails to parse, and the method returns
                     // false.
                     string[] SplitParam = { _ArraySeparator };
-                    string[] val = CustAtrrib.DefValue.Split(SplitParam, StringSplitOptions.None);
+                    string[] val = CustAttrib.DefValue.Split(SplitParam, StringSplitOptions.None);
                     fieldInfo.SetValue(Ziel, val);
                 }
                 else if (t.Name == "Single")
                 {
                     // _nfi makes the dot the decimal separator here, e.g. "1.5".
-                    float val = float.Parse(CustAtrrib.DefValue, _nfi);
+                    float val = float.Parse(CustAttrib.DefValue, _nfi);
                     fieldInfo.SetValue(Ziel, val);
                 }
                 else if (t.Name == "Single[]")
                 {
                     string[] SplitParam = { _ArraySeparator };
-                    string[] val = CustAtrrib.DefValue.Split(SplitParam, StringSplitOptions.None);
+                    string[] val = CustAttrib.DefValue.Split(SplitParam, StringSplitOptions.None);
                     int len = val.Length;
                     float[] vret = new float[len];
                     for (int i = 0; i < len; i++)
@@ -580,13 +580,13 @@ namespace RemoteControlTool
                 }
                 else if (t.Name == "Int16")
                 {
-                    short sval = short.Parse(CustAtrrib.DefValue);
+                    short sval = short.Parse(CustAttrib.DefValue);
                     fieldInfo.SetValue(Ziel, sval);
                 }
                 else if (t.Name == "Int16[]")
                 {
                     string[] SplitParam = { _ArraySeparator };
-                    string[] val = CustAtrrib.DefValue.Split(SplitParam, StringSplitOptions.None);
+                    string[] val = CustAttrib.DefValue.Split(SplitParam, StringSplitOptions.None);
                     int len = val.Length;
                     short[] vret = new short[len];
                     for (int i = 0; i < len; i++)
@@ -597,13 +597,13 @@ namespace RemoteControlTool
                 }
                 else if (t.Name == "Int32")
                 {
-                    int val = int.Parse(CustAtrrib.DefValue);
+                    int val = int.Parse(CustAttrib.DefValue);
                     fieldInfo.SetValue(Ziel, val);
                 }
                 else if (t.Name == "Int32[]")
                 {
                     string[] SplitParam = { _ArraySeparator };
-                    string[] val = CustAtrrib.DefValue.Split(SplitParam, StringSplitOptions.None);
+                    string[] val = CustAttrib.DefValue.Split(SplitParam, StringSplitOptions.None);
                     int len = val.Length;
                     int[] vret = new int[len];
                     for (int i = 0; i < len; i++)
@@ -614,13 +614,13 @@ namespace RemoteControlTool
                 }
                 else if (t.Name == "Boolean" | t.Name == "bool")
                 {
-                    bool bval = bool.Parse(CustAtrrib.DefValue);
+                    bool bval = bool.Parse(CustAttrib.DefValue);
                     fieldInfo.SetValue(Ziel, bval);
                 }
                 else if (t.Name == "Boolean[]" | t.Name == "bool[]")
                 {
                     string[] SplitParam = { _ArraySeparator };
-                    string[] val = CustAtrrib.DefValue.Split(SplitParam, StringSplitOptions.None);
+                    string[] val = CustAttrib.DefValue.Split(SplitParam, StringSplitOptions.None);
                     int len = val.Length;
                     bool[] vret = new bool[len];
                     for (int i = 0; i < len; i++)
@@ -632,9 +632,9 @@ namespace RemoteControlTool
                 else if (t.Name == "DateTime")
                 {
                     System.DateTime dtval = System.DateTime.Parse("1.1.1");
-                    if (CustAtrrib.DefValue.Length > 0)
+                    if (CustAttrib.DefValue.Length > 0)
                     {
-                        dtval = System.DateTime.Parse(CustAtrrib.DefValue);
+                        dtval = System.DateTime.Parse(CustAttrib.DefValue);
                     }
                     fieldInfo.SetValue(Ziel, dtval);
                 }
@@ -643,7 +643,7 @@ namespace RemoteControlTool
                     // Empty or unparseable text gives null.
                     DateTime? val = null;
                     DateTime dval;
-                    if (DateTime.TryParse(CustAtrrib.DefValue, out dval))
+                    if (DateTime.TryParse(CustAttrib.DefValue, out dval))
                     {
                         val = dval;
                     }
@@ -652,26 +652,26 @@ namespace RemoteControlTool
                 }
                 else if (t.BaseType.Name == "Enum")
                 {
-                    int env = int.Parse(CustAtrrib.DefValue);
+                    int env = int.Parse(CustAttrib.DefValue);
                     fieldInfo.SetValue(Ziel, env);
                 }
                 else if (t.Name == "Color")
                 {
                     // The text holds the ARGB integer as GetAsString writes it; e.g. -16777216 is
                     // opaque black.
-                    int ienv = int.Parse(CustAtrrib.DefValue);
+                    int ienv = int.Parse(CustAttrib.DefValue);
                     Color cr = Color.FromArgb(ienv);
                     fieldInfo.SetValue(Ziel, cr);
                 }
                 else if (t.Name == "Double")
                 {
-                    double val = double.Parse(CustAtrrib.DefValue, _nfi);
+                    double val = double.Parse(CustAttrib.DefValue, _nfi);
                     fieldInfo.SetValue(Ziel, val);
                 }
                 else if (t.Name == "Double[]")
                 {
                     string[] SplitParam = { _ArraySeparator };
-                    string[] val = CustAtrrib.DefValue.Split(SplitParam, StringSplitOptions.None);
+                    string[] val = CustAttrib.DefValue.Split(SplitParam, StringSplitOptions.None);
                     int len = val.Length;
                     double[] vret = new double[len];
                     for (int i = 0; i < len; i++)
@@ -682,13 +682,13 @@ namespace RemoteControlTool
                 }
                 else if (t.Name == "Byte")
                 {
-                    byte val = byte.Parse(CustAtrrib.DefValue);
+                    byte val = byte.Parse(CustAttrib.DefValue);
                     fieldInfo.SetValue(Ziel, val);
                 }
                 else if (t.Name == "Byte[]")
                 {
                     string[] SplitParam = { _ArraySeparator };
-                    string[] val = CustAtrrib.DefValue.Split(SplitParam, StringSplitOptions.None);
+                    string[] val = CustAttrib.DefValue.Split(SplitParam, StringSplitOptions.None);
                     int len = val.Length;
                     byte[] vret = new byte[len];
                     for (int i = 0; i < len; i++)
@@ -702,7 +702,7 @@ namespace RemoteControlTool
                     // Expects "x,y", e.g. "10,20". If either part fails to parse, the point is
                     // (0,0). Fewer than two parts throws, and the method returns false.
                     string[] SplitParam = { _ArraySeparator };
-                    string[] val = CustAtrrib.DefValue.Split(SplitParam, StringSplitOptions.None);
+                    string[] val = CustAttrib.DefValue.Split(SplitParam, StringSplitOptions.None);
 
                     int xval;
                     int yval;
@@ -727,7 +727,7 @@ namespace RemoteControlTool
                 {
                     // Expects "width,height" with the same fallback to (0,0) as Point.
                     string[] SplitParam = { _ArraySeparator };
-                    string[] val = CustAtrrib.DefValue.Split(SplitParam, StringSplitOptions.None);
+                    string[] val = CustAttrib.DefValue.Split(SplitParam, StringSplitOptions.None);
 
                     int wVal;
                     int hVal;
@@ -751,25 +751,25 @@ namespace RemoteControlTool
                 else if (t.Name == "Font")
                 {
                     string[] SplitParam = { _ArraySeparator };
-                    string[] val = CustAtrrib.DefValue.Split(SplitParam, StringSplitOptions.None);
+                    string[] val = CustAttrib.DefValue.Split(SplitParam, StringSplitOptions.None);
 
                     // Expects "name,size,bold,italic,underline", the order GetAsString writes,
                     // e.g. "Arial,9,True,False,False". Styles start from Regular, so each XOR only
                     // switches a flag on.
                     Font fnt = new Font(val[0], Convert.ToSingle(val[1], _nfi), FontStyle.Regular);
-                    bool error;
+                    bool styleOn;
 
 
-                    bool.TryParse(val[2], out error);
-                    if (error)
+                    bool.TryParse(val[2], out styleOn);
+                    if (styleOn)
                         fnt = new Font(fnt, fnt.Style ^ FontStyle.Bold);
 
-                    bool.TryParse(val[3], out error);
-                    if (error)
+                    bool.TryParse(val[3], out styleOn);
+                    if (styleOn)
                         fnt = new Font(fnt, fnt.Style ^ FontStyle.Italic);
 
-                    bool.TryParse(val[4], out error);
-                    if (error)
+                    bool.TryParse(val[4], out styleOn);
+                    if (styleOn)
                         fnt = new Font(fnt, fnt.Style ^ FontStyle.Underline);
 
                     fieldInfo.SetValue(Ziel, fnt);
@@ -784,7 +784,6 @@ namespace RemoteControlTool
             }
             catch
             {
-                string txt = fieldInfo.Name + " | " + fieldInfo.FieldType;
                 return false;
             }
         }
@@ -802,12 +801,12 @@ namespace RemoteControlTool
             if (WantedCrypt) //#function_cryptmethod
             {
                 // nur wenn nötig Objekt-Referenz holen
-                if (_crpyt == null)
+                if (_crypt == null)
                 {
-                    _crpyt = new CryptRC2(_CryptString);
+                    _crypt = new CryptRC2(_CryptString);
                 }
                 // After encryption Value is a string, so the switch below takes the String branch.
-                Value = _crpyt.Encrypt(Convert.ToString(Value));
+                Value = _crypt.Encrypt(Convert.ToString(Value));
             }
 
             // A null Value gives TypeCode.Empty and ends in the default branch as "".
@@ -845,8 +844,7 @@ namespace RemoteControlTool
                     }
                 case TypeCode.Int32:
                     {
-                        int i = (int)Value;
-                        return i.ToString();
+                        return ((int)Value).ToString();
                     }
                 case TypeCode.String:
                     {
@@ -870,9 +868,8 @@ namespace RemoteControlTool
                         else if(Value is Array)
                         {
                             System.Array arr = Value as Array;
-                            int len = arr.Length;
                             StringBuilder tmp = new StringBuilder();
-                            for (int i = 0; i < ((Array)Value).Length; i++)
+                            for (int i = 0; i < arr.Length; i++)
                             {
                                 // Elements are formatted without encryption, e.g. int[] { 1, 2, 3
                                 // } gives "1,2,3" and an empty array gives "".
